@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using GTA;
 using GTA.Math;
 using GTA.Native;
+using Control = GTA.Control;
 
 public class ConcesAuto : Script
 {
@@ -255,7 +256,7 @@ public class ConcesAuto : Script
         int total = cat.Models.Count;
         if (total == 0)
         {
-            ConcesAutoStyle.DrawTextCenter("(aucun modèle)", X, top + 0.020f, 0.40f, Color.White, withShadow: false);
+            ConcesAutoStyle.DrawTextCenter("(aucun modèle)", X, top + 0.020f, 0.40f, Color.White, bold: false);
         }
         else
         {
@@ -301,8 +302,8 @@ public class ConcesAuto : Script
             int price = ConcesAutoPrices.GetPriceFor(selCode, cls);
             string priceF = price.ToString("N0", System.Globalization.CultureInfo.InvariantCulture).Replace(",", " ");
 
-            ConcesAutoStyle.DrawTextCenter($"Prix: ~g~{priceF} $", X, priceHighlightY - 0.001f, 0.60f, Color.White, withShadow: false);
-            ConcesAutoStyle.DrawTextCenter($"Modèle: {bestName}",    X, priceBoxY - 0.003f,       0.44f, Color.White, withShadow: false);
+            ConcesAutoStyle.DrawTextCenter($"Prix: ~g~{priceF} $", X, priceHighlightY - 0.001f, 0.60f, Color.White, bold: false);
+            ConcesAutoStyle.DrawTextCenter($"Modèle: {bestName}",    X, priceBoxY - 0.003f,       0.44f, Color.White, bold: false);
         }
     }
 
