@@ -112,7 +112,7 @@ namespace StandIn
             foreach (var e in Sim.Events) sb.AppendLine("world: " + e);
             foreach (var m in Sim.Markers) sb.AppendLine("marker: " + m);
             foreach (var t in Sim.Texts) sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "text ({0:0.000}, {1:0.000}): {2}", t.X, t.Y, t.Text));
-            Sim.Notifications.Clear(); Sim.Sounds.Clear(); Sim.Events.Clear(); Sim.Markers.Clear(); Sim.Texts.Clear();
+            Sim.Notifications.Clear(); Sim.Sounds.Clear(); Sim.Events.Clear();
             return sb.ToString();
         }
     }
