@@ -95,6 +95,8 @@ namespace StandIn
 
             foreach (var s in Scripts) s.RaiseTick();
             sb.Append(Drain());
+            foreach (var m in Sim.Markers) sb.AppendLine("marker: " + m);
+            foreach (var t in Sim.Texts) sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "text ({0:0.000}, {1:0.000}): {2}", t.X, t.Y, t.Text));
 
             var car = ped.IsInVehicle() ? ped.CurrentVehicle : null;
             sb.Append($"status: at {ped.Position} money {Sim.Player.Money}");
@@ -103,15 +105,13 @@ namespace StandIn
             return sb.AppendLine().ToString();
         }
 
-        /// <summary>What the scripts did since the last call: notifications, sounds, world changes, markers, texts.</summary>
+        /// <summary>What the scripts did since the last call: notifications, sounds, world changes.</summary>
         private static string Drain()
         {
             var sb = new StringBuilder();
             foreach (var n in Sim.Notifications) sb.AppendLine("notify: " + n);
             foreach (var s in Sim.Sounds) sb.AppendLine("sound: " + s);
             foreach (var e in Sim.Events) sb.AppendLine("world: " + e);
-            foreach (var m in Sim.Markers) sb.AppendLine("marker: " + m);
-            foreach (var t in Sim.Texts) sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "text ({0:0.000}, {1:0.000}): {2}", t.X, t.Y, t.Text));
             Sim.Notifications.Clear(); Sim.Sounds.Clear(); Sim.Events.Clear();
             return sb.ToString();
         }
