@@ -12,12 +12,12 @@ namespace StandIn
     public sealed class ModelInfo
     {
         public readonly string Name, Label, Text;
-        public readonly int Class;
+        public readonly int Class, Hash;
         public readonly float MaxSpeed, Acceleration, Braking, Traction;
 
         public ModelInfo(string name, int cls, string label, string text, float maxSpeed, float accel, float braking, float traction)
         {
-            Name = name; Class = cls; Label = label; Text = text;
+            Name = name; Hash = Game.GenerateHash(name); Class = cls; Label = label; Text = text;
             MaxSpeed = maxSpeed; Acceleration = accel; Braking = braking; Traction = traction;
         }
     }
@@ -103,7 +103,7 @@ namespace StandIn
 
         public static void Log(string message) => Events.Add(message);
 
-        public static ModelInfo FindModel(int hash) => Models.FirstOrDefault(m => Game.GenerateHash(m.Name) == hash);
+        public static ModelInfo FindModel(int hash) => Models.FirstOrDefault(m => m.Hash == hash);
 
         /// <summary>The road is the street along y = -1128, with a node every 10 m, heading west to east.</summary>
         public static Vector3 RoadNode(Vector3 around, out float heading)

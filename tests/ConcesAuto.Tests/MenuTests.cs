@@ -89,7 +89,7 @@ public class MenuTests : ScriptTest
         Frames("Down");
         ConcesAutoPrices.SetOnline(" UTILLITRUCK ", 41000);
         try { Assert.Contains("Prix: ~g~41 000 $", Frames("")); }
-        finally { ConcesAutoPrices.SetOnline("utillitruck", -1); }
+        finally { ConcesAutoPrices.SetOnline("utillitruck", 30000); }
     }
 
     [Fact]
