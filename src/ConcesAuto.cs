@@ -24,6 +24,7 @@ public class ConcesAuto : Script
     private int _itemIndex = 0;         
 
     private readonly List<Category> _cats = new List<Category>();
+    private Random _plateRnd;
 
     private static readonly HashSet<int> AllowedClasses = new HashSet<int> { 0, 1, 2, 3, 4, 5, 6, 7, 11, 12 };
     private static readonly int[] ClassOrder = { 0, 1, 2, 3, 4, 5, 6, 7, 11, 12 };
@@ -340,9 +341,9 @@ public class ConcesAuto : Script
 
             foreach (var av in World.GetNearbyVehicles(spawn, 6.0f))
             {
-                // Nearby vehicles are only released to the game, not deleted. A failure on one
-                // vehicle does not stop the purchase.
-                try { if (av != null && av.Exists()) av.MarkAsNoLongerNeeded(); } catch { }
+                // Nearby vehicles are only released to the game, not deleted. Persistent ones, such
+                // as cars bought before, are kept. A failure on one vehicle does not stop the purchase.
+                try { if (av != null && av.Exists() && !av.IsPersistent) av.MarkAsNoLongerNeeded(); } catch { }
             }
 
             car = World.CreateVehicle(model, spawn, heading);
@@ -404,10 +405,9 @@ public class ConcesAuto : Script
     {
         const string digits = "0123456789";
         const string letters = "ABCDEFGHJKLMNPRSTUVWXYZ";
-        // A new Random is seeded from tick count XOR game time on each call, so plates from calls
-        // in the same frame and millisecond can repeat. The retry loop in TrySpawnAtEntrance
-        // covers that case.
-        var rnd = new Random(Environment.TickCount ^ Game.GameTime);
+        // One Random, seeded once from tick count XOR game time, so the retry loop in
+        // TrySpawnAtEntrance gets a new plate on each try.
+        var rnd = _plateRnd ?? (_plateRnd = new Random(Environment.TickCount ^ Game.GameTime));
         string part1 = $"{digits[rnd.Next(digits.Length)]}{digits[rnd.Next(digits.Length)]}";
         string part2 = $"{letters[rnd.Next(letters.Length)]}{letters[rnd.Next(letters.Length)]}{letters[rnd.Next(letters.Length)]}";
         string part3 = $"{digits[rnd.Next(digits.Length)]}{digits[rnd.Next(digits.Length)]}{digits[rnd.Next(digits.Length)]}";

@@ -110,7 +110,11 @@ namespace GTA
 
         public bool Exists() => Sim.Vehicles.Contains(this);
         public void PlaceOnGround() => Position = new Vector3(Position.X, Position.Y, Sim.GroundZ);
-        public void MarkAsNoLongerNeeded() => IsPersistent = false;
+        public void MarkAsNoLongerNeeded()
+        {
+            IsPersistent = false;
+            Sim.Log($"vehicle {Handle} no longer needed");
+        }
 
         public void Delete()
         {

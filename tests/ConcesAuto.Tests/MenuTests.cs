@@ -61,12 +61,13 @@ public class MenuTests : ScriptTest
     }
 
     [Fact]
-    public void EveryPlateHasTwoDigitsThreeLettersWithoutIOQAndThreeDigits()
+    public void EveryPlateHasTwoDigitsThreeLettersWithoutIOQAndThreeDigitsAndEveryCarIsKept()
     {
         for (int i = 0; i < 30; i++) Frames("goto -54.004 -1119.514", "E", "Return", "Return");
         var plates = Sim.Vehicles.Select(v => v.NumberPlate).ToList();
         Assert.Equal(30, plates.Distinct().Count());
         Assert.All(plates, p => Assert.Matches("^[0-9]{2}[A-HJ-NPR-Z]{3}[0-9]{3}$", p));
+        Assert.All(Sim.Vehicles, v => Assert.True(v.IsPersistent));
     }
 
     [Fact]
