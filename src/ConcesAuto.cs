@@ -24,7 +24,7 @@ public class ConcesAuto : Script
     private int _itemIndex = 0;         
 
     private readonly List<Category> _cats = new List<Category>();
-    private Random _plateRnd;
+    private readonly Random _plateRnd = new Random(Environment.TickCount ^ Game.GameTime);
 
     private static readonly HashSet<int> AllowedClasses = new HashSet<int> { 0, 1, 2, 3, 4, 5, 6, 7, 11, 12 };
     private static readonly int[] ClassOrder = { 0, 1, 2, 3, 4, 5, 6, 7, 11, 12 };
@@ -407,7 +407,7 @@ public class ConcesAuto : Script
         const string letters = "ABCDEFGHJKLMNPRSTUVWXYZ";
         // One Random, seeded once from tick count XOR game time, so the retry loop in
         // TrySpawnAtEntrance gets a new plate on each try.
-        var rnd = _plateRnd ?? (_plateRnd = new Random(Environment.TickCount ^ Game.GameTime));
+        var rnd = _plateRnd;
         string part1 = $"{digits[rnd.Next(digits.Length)]}{digits[rnd.Next(digits.Length)]}";
         string part2 = $"{letters[rnd.Next(letters.Length)]}{letters[rnd.Next(letters.Length)]}{letters[rnd.Next(letters.Length)]}";
         string part3 = $"{digits[rnd.Next(digits.Length)]}{digits[rnd.Next(digits.Length)]}{digits[rnd.Next(digits.Length)]}";
