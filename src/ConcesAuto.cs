@@ -382,7 +382,7 @@ public class ConcesAuto : Script
         OutputArgument headOut = new OutputArgument();
 
         bool ok = Function.Call<bool>(
-            (Hash)0xFF071FB798B803B0,
+            Hash.GET_CLOSEST_VEHICLE_NODE_WITH_HEADING,
             around.X, around.Y, around.Z,
             posOut, headOut,
             1, 3, 0
@@ -505,7 +505,7 @@ public class ConcesAuto : Script
     private int GetVehicleClass(int modelHash)
     {
         // Returns -1 on failure, which is not in AllowedClasses, so such models are left out.
-        try { return Function.Call<int>((Hash)0xDEDF1C8BD47C2200, modelHash); }
+        try { return Function.Call<int>(Hash.GET_VEHICLE_CLASS_FROM_NAME, modelHash); }
         catch { return -1; }
     }
 
@@ -531,7 +531,7 @@ public class ConcesAuto : Script
     {
         OutputArgument zOut = new OutputArgument();
         bool found = Function.Call<bool>(
-            (Hash)0xC906A7DAB05C8D2B,
+            Hash.GET_GROUND_Z_FOR_3D_COORD,
             pos.X, pos.Y, pos.Z + 20f,
             zOut, false
         );
@@ -560,10 +560,10 @@ public class ConcesAuto : Script
     {
         try
         {
-            string mdn = Function.Call<string>((Hash)0xB215AAC32D25D019, modelHash);
+            string mdn = Function.Call<string>(Hash.GET_DISPLAY_NAME_FROM_VEHICLE_MODEL, modelHash);
             // An empty model display name gives null, and callers then show the code.
             if (string.IsNullOrEmpty(mdn)) return null;
-            string upr = Function.Call<string>((Hash)0x7B5280EBA9840C72, mdn);
+            string upr = Function.Call<string>(Hash._GET_LABEL_TEXT, mdn);
             // The localized text is preferred. If it is empty or "NULL", the untranslated label is
             // returned instead.
             if (!string.IsNullOrEmpty(upr) && !upr.Equals("NULL", StringComparison.OrdinalIgnoreCase))

@@ -2,8 +2,8 @@
 namespace GTA.Native
 {
     /// <summary>
-    /// The natives the scripts call. The five that ConcesAuto.cs also calls by number carry those
-    /// numbers, so both forms reach one native; the other numbers are the stand-in's own.
+    /// The natives the scripts call. The first five carry the game's numbers; the other numbers are
+    /// the stand-in's own.
     /// </summary>
     public enum Hash : ulong
     {
