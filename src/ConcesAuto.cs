@@ -560,15 +560,15 @@ public class ConcesAuto : Script
     {
         try
         {
-            string mdn = Function.Call<string>(Hash.GET_DISPLAY_NAME_FROM_VEHICLE_MODEL, modelHash);
+            string key = Function.Call<string>(Hash.GET_DISPLAY_NAME_FROM_VEHICLE_MODEL, modelHash);
             // An empty model display name gives null, and callers then show the code.
-            if (string.IsNullOrEmpty(mdn)) return null;
-            string upr = Function.Call<string>(Hash._GET_LABEL_TEXT, mdn);
+            if (string.IsNullOrEmpty(key)) return null;
+            string txt = Function.Call<string>(Hash._GET_LABEL_TEXT, key);
             // The localized text is preferred. If it is empty or "NULL", the untranslated label is
             // returned instead.
-            if (!string.IsNullOrEmpty(upr) && !upr.Equals("NULL", StringComparison.OrdinalIgnoreCase))
-                return upr;
-            return mdn;
+            if (!string.IsNullOrEmpty(txt) && !txt.Equals("NULL", StringComparison.OrdinalIgnoreCase))
+                return txt;
+            return key;
         }
         catch { return null; }
     }

@@ -237,8 +237,8 @@ public class ConcesAutoCatalog : Script
                 float y = yStart + row * rowH;
                 bool selected = (i == _itemIndex);
                 string code  = items[i];
-                string name2 = GetDisplayName(code);
-                string display = string.IsNullOrEmpty(name2) || name2 == "NULL" ? code : name2;
+                string name = GetDisplayName(code);
+                string display = string.IsNullOrEmpty(name) || name == "NULL" ? code : name;
 
                 ConcesAutoStyle.DrawSelectableRowCentered(display, lx, y, lwidth, rowH, selected);
                 ConcesAutoStyle.DrawSeparator(lx, y + rowH, lwidth); // trait de séparation
@@ -251,8 +251,8 @@ public class ConcesAutoCatalog : Script
 
         // Modèle courant
         string cur = items[_itemIndex];
-        string display2 = GetDisplayName(cur);
-        if (string.IsNullOrEmpty(display2) || display2 == "NULL") display2 = cur;
+        string curName = GetDisplayName(cur);
+        if (string.IsNullOrEmpty(curName) || curName == "NULL") curName = cur;
 
         // Prix + Stats
         int    vclass  = GetVehicleClass(GetModelHash(cur));
@@ -273,14 +273,14 @@ public class ConcesAutoCatalog : Script
 
         // The price band sits just below the panel's bottom edge (centre + half height + outer
         // padding + half band), and the name band is stacked directly under it.
-        float ropTop    = ryCenter + rheight/2f + padOut + priceH/2f;
-        float ropBottom = ropTop + priceH/2f + nameH/2f;
+        float priceY = ryCenter + rheight/2f + padOut + priceH/2f;
+        float nameY  = priceY + priceH/2f + nameH/2f;
 
-        ConcesAutoStyle.DrawSolid(ropTop,    rx, rwidth, priceH, Color.FromArgb(230, 140, 90, 255));
-        ConcesAutoStyle.DrawSolid(ropBottom, rx, rwidth, nameH,  Color.FromArgb(185,  0,  0,  0 ));
+        ConcesAutoStyle.DrawSolid(priceY, rx, rwidth, priceH, Color.FromArgb(230, 140, 90, 255));
+        ConcesAutoStyle.DrawSolid(nameY,  rx, rwidth, nameH,  Color.FromArgb(185,  0,  0,  0 ));
 
-        ConcesAutoStyle.DrawTextCenter("Prix: ~g~" + priceFR + " $", rx, ropTop    - 0.002f, 0.62f, Color.White);
-        ConcesAutoStyle.DrawTextCenter(display2,                    rx, ropBottom - 0.003f, 0.46f, Color.White);
+        ConcesAutoStyle.DrawTextCenter("Prix: ~g~" + priceFR + " $", rx, priceY - 0.002f, 0.62f, Color.White);
+        ConcesAutoStyle.DrawTextCenter(curName,                     rx, nameY  - 0.003f, 0.46f, Color.White);
 
         // Stats
         float sTop   = ryCenter - rheight/2f + 0.14f;
