@@ -407,10 +407,9 @@ public class ConcesAuto : Script
         const string letters = "ABCDEFGHJKLMNPRSTUVWXYZ";
         // One Random, seeded once from tick count XOR game time, so the retry loop in
         // TrySpawnAtEntrance gets a new plate on each try.
-        var rnd = _plateRnd;
-        string part1 = $"{digits[rnd.Next(digits.Length)]}{digits[rnd.Next(digits.Length)]}";
-        string part2 = $"{letters[rnd.Next(letters.Length)]}{letters[rnd.Next(letters.Length)]}{letters[rnd.Next(letters.Length)]}";
-        string part3 = $"{digits[rnd.Next(digits.Length)]}{digits[rnd.Next(digits.Length)]}{digits[rnd.Next(digits.Length)]}";
+        string part1 = $"{digits[_plateRnd.Next(digits.Length)]}{digits[_plateRnd.Next(digits.Length)]}";
+        string part2 = $"{letters[_plateRnd.Next(letters.Length)]}{letters[_plateRnd.Next(letters.Length)]}{letters[_plateRnd.Next(letters.Length)]}";
+        string part3 = $"{digits[_plateRnd.Next(digits.Length)]}{digits[_plateRnd.Next(digits.Length)]}{digits[_plateRnd.Next(digits.Length)]}";
         // Format is 2 digits, 3 letters, 3 digits, 8 characters in all. The letters I, O and Q are
         // not in the letter set.
         return part1 + part2 + part3;
