@@ -448,9 +448,8 @@ public class ConcesAuto : Script
     private void BuildAllCategories()
     {
         var buckets = new Dictionary<int, List<string>>();
-        Array vhValues = Enum.GetValues(typeof(VehicleHash));
 
-        foreach (VehicleHash vh in vhValues)
+        foreach (VehicleHash vh in Enum.GetValues(typeof(VehicleHash)))
         {
             try
             {
